@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public partial class BehaveAsset : ScriptableObject
+{
+    /// <summary>
+    /// Returns and stores the same array reference, so caller edits change the stored bytes.
+    /// </summary>
+    public byte[] Data {
+        get {
+            return data;
+        }
+        set {
+            data = value;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DefensiveFoodGoal : MonoBehaviour
+{
+
+	public void OnTriggerEnter(Collider c){
+		// Only instantiated objects named "Defensive(Clone)" count. This completes goal (0,1).
+		if(c.transform.parent && c.transform.parent.name == "Defensive(Clone)") {
+			GameObject gameController = GameObject.Find("GameController");
+			gameController.GetComponent<GoalFlags>().CompleteGoal(0,1);
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+[System.Serializable]
+public class InCave : MonoBehaviour {
+
+	private GameObject player;
+	
+	
+	public void Start(){
+		// "Player" is looked up once, so it must exist when Start runs.
+		player = GameObject.Find("Player");
+	}
+	
+	
+	
+	public void OnTriggerEnter (Collider other) {
+		Transform otherTransform = other.gameObject.transform;
+		// IsChildOf also matches the player itself, so any collider in its hierarchy counts.
+		if ( otherTransform.IsChildOf(player.transform) ) {
+			player.GetComponent<EnvironmentFlags>().inDark = true;
+			player.GetComponent<EnvironmentFlags>().environmentChanged = true;
+		}
+	}
+	
+	public void OnTriggerExit (Collider other) {
+		Transform otherTransform = other.gameObject.transform;
+		if ( otherTransform.IsChildOf(player.transform) ) {
+			player.GetComponent<EnvironmentFlags>().inDark = false;
+			// Both enter and exit raise environmentChanged, so a change in either direction is
+			// signalled.
+			player.GetComponent<EnvironmentFlags>().environmentChanged = true;
+		}
+	}
+	
+	
+	
+}

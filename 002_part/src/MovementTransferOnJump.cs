@@ -1,0 +1,10 @@
+/// <summary>
+/// Explicit values keep serialized enum integers meaningful if members are reordered.
+/// </summary>
+[System.Serializable]
+public enum MovementTransferOnJump {
+	None = 0,
+	InitTransfer = 1,
+	PermaTransfer = 2,
+	PermaLocked = 3,
+}
