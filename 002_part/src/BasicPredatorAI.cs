@@ -15,7 +15,6 @@ public class BasicPredatorAI : MonoBehaviour
 	public void Awake() {
 		Vector3 startLocation = transform.position;
 		currentTarget = startLocation + (Random.insideUnitSphere * newTargetDist);
-		gameObject.GetComponent<MovementFunctions>().SetCurrTarget(currentTarget);
 		
 		
 	}
@@ -32,8 +31,7 @@ public class BasicPredatorAI : MonoBehaviour
 			// The predator only closes in while it is at least feedingDist away. Inside that range
 			// it holds position.
 			if(distanceToFood >= feedingDist) {
-				movementFunc.SetCurrTarget(protag.transform.position);
-				movementFunc.moveTowardsTarget(protag.transform.position);
+				movementFunc.SwimToTarget(protag.transform.position);
 			}
 		}
 		else {
@@ -42,7 +40,7 @@ public class BasicPredatorAI : MonoBehaviour
 			if(transform.position == currentTarget)
 				currentTarget = choosePointInTerritory();
 			else{
-				movementFunc.moveTowardsTarget(currentTarget);
+				movementFunc.SwimToTarget(currentTarget);
 			}
 		}
 	}

@@ -17,7 +17,6 @@ public class BasicPreyAI : MonoBehaviour{
 	public void Awake() {
 		Vector3 startLocation = transform.position;
 		currentTarget = startLocation + (Random.insideUnitSphere * newTargetDist);
-		gameObject.GetComponent<MovementFunctions>().SetCurrTarget(currentTarget);
 	}
 	
 	
@@ -38,7 +37,7 @@ public class BasicPreyAI : MonoBehaviour{
 			}
 			
 			else {
-				movementFunc.moveTowardsTarget(foodPoint.transform.position);
+				movementFunc.SwimToTarget(foodPoint.transform.position);
 			}
 		}
 		else {
@@ -53,7 +52,7 @@ public class BasicPreyAI : MonoBehaviour{
 			else{
 				// Hunger rises only while wandering. The cap is checked before adding, so 99 can
 				// end up at 99 + hungerInc.
-				movementFunc.moveTowardsTarget(currentTarget);
+				movementFunc.SwimToTarget(currentTarget);
 				//hunger increases randomly
 				if(hungerLevel < 100) {hungerLevel += Random.Range(0, hungerInc);}
 			}

@@ -24,7 +24,7 @@ public class DefendController : UnityEngine.MonoBehaviour
                 this.audio.volume = 1;
                 this.audio.Play();
             }
-            (this.GetComponent("MoveLook-Def") as UnityEngine.Behaviour).enabled = false;
+            (this.GetComponent("RigidbodyMover") as UnityEngine.Behaviour).enabled = false;
             // Velocity is zeroed every frame while defending.
             this.rigidbody.velocity = UnityEngine.Vector3.zero;
             enableGUI = true;
@@ -36,7 +36,7 @@ public class DefendController : UnityEngine.MonoBehaviour
             // Stops only the defend clip, so other sounds keep playing.
             if (this.audio.clip == defendClip && this.audio.isPlaying)
                 this.audio.Stop();
-            (this.GetComponent("MoveLook-Def") as UnityEngine.Behaviour).enabled = true;
+            (this.GetComponent("RigidbodyMover") as UnityEngine.Behaviour).enabled = true;
             enableGUI = false;
             // This runs every frame outside defense, so it overrides other intensity changes.
             vign.intensity = 9;

@@ -17,7 +17,7 @@ public class InCave : MonoBehaviour {
 		Transform otherTransform = other.gameObject.transform;
 		// IsChildOf also matches the player itself, so any collider in its hierarchy counts.
 		if ( otherTransform.IsChildOf(player.transform) ) {
-			player.GetComponent<EnvironmentFlags>().inDark = true;
+			player.GetComponent<EnvironmentFlags>().inDark = 1;
 			player.GetComponent<EnvironmentFlags>().environmentChanged = true;
 		}
 	}
@@ -25,7 +25,7 @@ public class InCave : MonoBehaviour {
 	public void OnTriggerExit (Collider other) {
 		Transform otherTransform = other.gameObject.transform;
 		if ( otherTransform.IsChildOf(player.transform) ) {
-			player.GetComponent<EnvironmentFlags>().inDark = false;
+			player.GetComponent<EnvironmentFlags>().inDark = 0;
 			// Both enter and exit raise environmentChanged, so a change in either direction is
 			// signalled.
 			player.GetComponent<EnvironmentFlags>().environmentChanged = true;

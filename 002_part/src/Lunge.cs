@@ -33,7 +33,7 @@ public class Lunge : UnityEngine.MonoBehaviour
     UnityEngine.AudioSource aud;
     public void Start()
     {
-        look = eyes.GetComponent("Look-Cave") as UnityEngine.Behaviour;
+        look = eyes.GetComponent("MouseLook") as UnityEngine.Behaviour;
         move = this.GetComponent("MoveForward") as UnityEngine.Behaviour;
         jump = this.GetComponent("JumpMovement") as JumpMovement;
         aud = this.GetComponent("AudioSource") as UnityEngine.AudioSource;

@@ -163,15 +163,15 @@ public class PlayerGUI : MonoBehaviour {
 			return;
 		}
 		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(goals, "currentCreature"), 0)) {
-			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("MoveLook-Def"), "enabled", false);
+			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("RigidbodyMover"), "enabled", false);
 		}
 		else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(goals, "currentCreature"), 1)) {
-			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("MoveLook-Ribbon"), "enabled", false);
+			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("MoveForward"), "enabled", false);
 		}
 		else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(goals, "currentCreature"), 2)) {
-			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("Move-Cave"), "enabled", false);
+			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("MoveForward"), "enabled", false);
 			if (GameObject.Find("Eyes")) {
-				Boo.Lang.Runtime.RuntimeServices.SetProperty(GameObject.Find("Eyes").GetComponent("Look-Cave"), "enabled", false);
+				Boo.Lang.Runtime.RuntimeServices.SetProperty(GameObject.Find("Eyes").GetComponent("MouseLook"), "enabled", false);
 			}
 		}
 		else {
@@ -192,15 +192,15 @@ public class PlayerGUI : MonoBehaviour {
 			return;
 		}
 		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(goals, "currentCreature"), 0)) {
-			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("MoveLook-Def"), "enabled", true);
+			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("RigidbodyMover"), "enabled", true);
 		}
 		else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(goals, "currentCreature"), 1)) {
-			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("MoveLook-Ribbon"), "enabled", true);
+			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("MoveForward"), "enabled", true);
 		}
 		else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(goals, "currentCreature"), 2)) {
-			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("Move-Cave"), "enabled", true);
+			Boo.Lang.Runtime.RuntimeServices.SetProperty(creat.GetComponent("MoveForward"), "enabled", true);
 			if (GameObject.Find("Eyes")) {
-				Boo.Lang.Runtime.RuntimeServices.SetProperty(GameObject.Find("Eyes").GetComponent("Look-Cave"), "enabled", true);
+				Boo.Lang.Runtime.RuntimeServices.SetProperty(GameObject.Find("Eyes").GetComponent("MouseLook"), "enabled", true);
 			}
 		}
 		else {

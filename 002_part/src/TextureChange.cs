@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = System.Array;
 
 [Serializable]
 public class TextureChange : MonoBehaviour

@@ -1,0 +1,34 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The stand-in engine has one scene, one clock and one input: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from an empty scene and builds what the scene would hold.
+public abstract class SceneTest
+{
+    protected SceneTest() => Host.Clear();
+
+    protected static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    protected static Texture2D Texture(string name) => new Texture2D(8, 8) { name = name };
+
+    protected static AudioClip Clip(string name, float seconds = 1) =>
+        AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false, false);
+
+    // Holds a button for one frame, then lets it go.
+    protected static void Press(string button)
+    {
+        Input.SetButton(button, true);
+        Host.Frame();
+        Input.SetButton(button, false);
+    }
+
+    protected static string[] Drawn() => Host.Draws.Select(d => d.texture.name).ToArray();
+}
