@@ -1,12 +1,7 @@
 using UnityEngine;
 using Behave.Assets;
 using Behave.Runtime;
-using Behave.Runtime.Nodes;
-using Behave.Runtime.Nodes.Composites;
-using Behave.Runtime.Nodes.Filters;
-using Behave.Runtime.Nodes.Decorators;
-using Behave.Runtime.Nodes.Blackboards;
-using Behave.Runtime.Nodes.Properties;
+using Tree = Behave.Runtime.Tree;
 
 public class BLBasicTrial : IBehaveAsset
 {
