@@ -42,26 +42,31 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<string, bool> buttons = new Dictionary<string, bool>();
-        static Dictionary<string, bool> before = new Dictionary<string, bool>();
+        static readonly HashSet<string> pressed = new HashSet<string>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static bool GetButton(string buttonName) => buttons.TryGetValue(buttonName, out bool b) && b;
 
-        public static bool GetButtonDown(string buttonName) =>
-            GetButton(buttonName) && !(before.TryGetValue(buttonName, out bool b) && b);
+        // True in the frame after the button went down.
+        public static bool GetButtonDown(string buttonName) => pressed.Contains(buttonName);
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
 
         // Stand-in only: the host holds a button down or lets it go, and moves an axis.
-        public static void SetButton(string buttonName, bool down) => buttons[buttonName] = down;
+        public static void SetButton(string buttonName, bool down)
+        {
+            if (down && !GetButton(buttonName)) pressed.Add(buttonName);
+            buttons[buttonName] = down;
+        }
+
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
-        internal static void EndFrame() => before = new Dictionary<string, bool>(buttons);
+        internal static void EndFrame() => pressed.Clear();
 
         internal static void Reset()
         {
             buttons.Clear();
-            before.Clear();
+            pressed.Clear();
             axes.Clear();
         }
     }
