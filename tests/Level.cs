@@ -16,6 +16,18 @@ public class Level
 
     public GameObject Creature => player.transform.GetChild(0).gameObject;
 
+    // Starts the level, dismisses the first tutorial and makes the creature the player's.
+    public GameObject Play(int creature)
+    {
+        Host.Frame(2);
+        Input.SetButton("pause", true);
+        Host.Frame();
+        Input.SetButton("pause", false);
+        if (creature != 0) player.GetComponent<ChangeCharacter>().changeToCharacter(creature);
+        Host.Frame();
+        return Creature;
+    }
+
     static GameObject Child(GameObject parent, string name)
     {
         var child = new GameObject(name);

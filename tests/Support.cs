@@ -30,5 +30,9 @@ public abstract class SceneTest
         Input.SetButton(button, false);
     }
 
+    // Unity's == on vectors allows for rounding.
+    protected static void AssertNear(Vector3 expected, Vector3 actual) =>
+        Assert.True(expected == actual, $"expected {expected.x} {expected.y} {expected.z}, got {actual.x} {actual.y} {actual.z}");
+
     protected static string[] Drawn() => Host.Draws.Select(d => d.texture.name).ToArray();
 }

@@ -9,10 +9,11 @@ public class AdjustBrightness : MonoBehaviour {
 	public float threshBright;			// lighter = lower thresh
 	public float threshDark;				// darker = higher thresh
 	
-	/// <summary>
-	/// Never assigned in the code shown, so adjust needs it set before being called.
-	/// </summary>
 	private BloomAndLensFlares brightScript;
+	
+	public void Start() {
+		brightScript = eyes.GetComponent<BloomAndLensFlares>();
+	}
 	
 	// change over time based on the brightness we're getting passed
 	// brightness is on a scale from 0 (light) to 1 (dark)

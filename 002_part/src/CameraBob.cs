@@ -18,7 +18,7 @@ public class CameraBob : MonoBehaviour {
 			var pos = gameObject.transform.position;
 			// This gives a range of -1 to 1, with one full cycle every 2 seconds.
 			var newY = Mathf.Sin(Time.fixedTime * Mathf.PI);
-			var temp = new Vector3(pos.x, (pos.y + newY) * bounceHeight, pos.z);
+			var temp = new Vector3(pos.x, pos.y + newY * bounceHeight, pos.z);
 			gameObject.GetComponent<ChangeEyes>().activeEyes.transform.position = temp;
 
 		}

@@ -148,6 +148,7 @@ namespace UnityEngine
 
         internal static void Frame()
         {
+            DestroyPending();   // what the host destroyed between frames
             foreach (var b in Running().Where(b => !b.started))
             {
                 b.started = true;
