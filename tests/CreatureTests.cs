@@ -307,20 +307,12 @@ public class CreatureTests : SceneTest
         Assert.Equal(Vector3.zero, me.rigidbody.velocity);
     }
 
-    static GameObject DefensiveWithHealth(Level level)
-    {
-        GameObject defensive = level.creatures[0];
-        var health = defensive.AddComponent<HealthAndDefense>();
-        (health.maxHealth, health.amPlayer, health.takeDamageSound) = (100, true, Clip("ouch"));
-        defensive.AddComponent<GUISpatter>().spatter = Texture("spatter");
-        return defensive;
-    }
-
     [Fact]
     public void HoldingBothSpecialsDefendsAndTheBodyTurnsSpiky()
     {
         var level = new Level();
-        GameObject defensive = DefensiveWithHealth(level);
+        level.GiveHealth(0);
+        GameObject defensive = level.creatures[0];
         var eyes = Child(defensive, "Eyes");
         eyes.AddComponent<Vignetting>();
         var defend = defensive.AddComponent<DefendController>();
@@ -375,7 +367,7 @@ public class CreatureTests : SceneTest
     public void DamageShowsTheSplatterAndDeathRespawnsThePlayerAtTheSpawnPoint()
     {
         var level = new Level();
-        DefensiveWithHealth(level);
+        level.GiveHealth(0);
         var spawn = new GameObject("LVL2-PlayerSpawnPoint");
         spawn.transform.position = new Vector3(5, 0, 5);
         GameObject playerPrefab = Host.Prefab("Player");
@@ -424,9 +416,7 @@ public class CreatureTests : SceneTest
     {
         var level = new Level();
         GameObject ribbon = level.creatures[1];
-        var health = ribbon.AddComponent<HealthAndDefense>();
-        (health.maxHealth, health.amPlayer) = (100, true);
-        ribbon.AddComponent<GUISpatter>();
+        level.GiveHealth(1);
         var bite = ribbon.AddComponent<TerrPreyCollide>();
         (bite.damageFromSpikes, bite.damageToPather) = (10, 25);
         (bite.eatPreySound, bite.noPreySound) = (Clip("eat"), Clip("nothing"));

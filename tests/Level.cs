@@ -16,6 +16,15 @@ public class Level
 
     public GameObject Creature => player.transform.GetChild(0).gameObject;
 
+    // Health, and the blood splatter the hurt player sees, on a creature's prefab.
+    public HealthAndDefense GiveHealth(int creature)
+    {
+        var health = creatures[creature].AddComponent<HealthAndDefense>();
+        (health.maxHealth, health.amPlayer, health.takeDamageSound) = (100, true, Clip("ouch"));
+        creatures[creature].AddComponent<GUISpatter>().spatter = new Texture2D(8, 8) { name = "spatter" };
+        return health;
+    }
+
     // Starts the level, dismisses the first tutorial and makes the creature the player's.
     public GameObject Play(int creature)
     {

@@ -90,6 +90,11 @@ public class MusicController : MonoBehaviour
 
 	public virtual void StopPlay()
 	{
+		int i;
+		for (i = 0; i < 3; i++)
+		{ //Stop all 3 tracks
+			UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(musicTracks[i], "audio"), "Stop", new object[0], typeof(MonoBehaviour));
+		}
 	}
 	
 	public virtual void FadeOut()

@@ -71,9 +71,7 @@ public class PredatorAttackZone : MonoBehaviour {
 		if(c.transform.parent && c.transform.parent.name == "Defensive(Clone)"){
 			
 			beingFollowed = false;
-			// This stores an absolute time in coolDown, and OnTriggerStay then treats it as a
-			// duration measured from lastFollowed.
-			coolDown = Time.fixedTime; //don't attack until a cool down period, no matter where they go
+			lastFollowed = Time.fixedTime; //don't attack until a cool down period, no matter where they go
 		}
 	}
 	

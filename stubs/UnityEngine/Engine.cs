@@ -152,7 +152,7 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) Scene.Frame();
         }
 
-        // Empties the scene and puts time, input, the log and the settings back as at launch.
+        // Empties the scene and puts time, input, random numbers, the log and the settings back as at launch.
         public static void Clear()
         {
             Scene.Clear();
@@ -160,6 +160,7 @@ namespace UnityEngine
             Input.Reset();
             Application.Reset();
             RenderSettings.Reset();
+            Random.seed = 0;
             GUI.color = Color.white;
             Screen.showCursor = true;
             Logs.Clear();

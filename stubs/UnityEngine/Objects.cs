@@ -148,6 +148,7 @@ namespace UnityEngine
     {
         internal readonly IEnumerator routine;
         internal readonly MonoBehaviour owner;
+        internal readonly int frame = Scene.frame;   // a routine started this frame next steps in the next
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
     }
 

@@ -15,6 +15,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static int frame;
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         static MethodInfo Message(Type type, string name)
@@ -149,6 +150,7 @@ namespace UnityEngine
         internal static void Frame()
         {
             DestroyPending();   // what the host destroyed between frames
+            frame++;
             foreach (var b in Running().Where(b => !b.started))
             {
                 b.started = true;
@@ -163,7 +165,7 @@ namespace UnityEngine
                     if (!c.destroyed) c.Step(Time.fixedDeltaTime);
             }
             Send("Update");
-            foreach (var co in coroutines.ToList())
+            foreach (var co in coroutines.Where(c => c.frame < frame).ToList())
             {
                 bool alive = co.owner != null && co.owner.gameObject.live;
                 if (!alive || !co.routine.MoveNext()) coroutines.Remove(co);
