@@ -12,6 +12,18 @@ public class AiMusicAndGemsTests : SceneTest
         return move;
     }
 
+    // An inactive swimmer at (0, 1, 0) with the sphere its AI colours by its state; it wakes once
+    // the AI's inspector values are set.
+    static MeshRenderer SwimmerWithSphere(GameObject creature, string sphereName)
+    {
+        creature.active = false;
+        creature.transform.position = new Vector3(0, 1, 0);
+        Swimmer(creature);
+        var sphere = Child(creature, sphereName).AddComponent<MeshRenderer>();
+        sphere.material = new Material("");
+        return sphere;
+    }
+
     static GameObject Nodes(string name, params Vector3[] points)
     {
         var group = new GameObject(name);
@@ -38,10 +50,7 @@ public class AiMusicAndGemsTests : SceneTest
         var food = new GameObject("FoodPoint");
         food.transform.position = new Vector3(0, 1, 5);
         var prey = new GameObject("Prey");
-        prey.active = false;
-        prey.transform.position = new Vector3(0, 1, 0);
-        Swimmer(prey);
-        Child(prey, "SensorySphere").AddComponent<MeshRenderer>().material = new Material("");
+        SwimmerWithSphere(prey, "SensorySphere");
         var hungry = prey.AddComponent<BasicPreyAI>();
         (hungry.newTargetDist, hungry.hungerInc, hungry.hungerLevel) = (2, 1, 80);
         prey.active = true;
@@ -52,11 +61,7 @@ public class AiMusicAndGemsTests : SceneTest
         var protagonist = new GameObject("Protagonist");
         protagonist.transform.position = new Vector3(0, 1, -6);
         var predator = new GameObject("Predator");
-        predator.active = false;
-        predator.transform.position = new Vector3(0, 1, 0);
-        Swimmer(predator);
-        var sphere = Child(predator, "Sphere").AddComponent<MeshRenderer>();
-        sphere.material = new Material("");
+        MeshRenderer sphere = SwimmerWithSphere(predator, "Sphere");
         var chaser = predator.AddComponent<BasicPredatorAI>();
         (chaser.senseFood, chaser.feedingDist, chaser.newTargetDist) = (true, 1, 2);
         predator.active = true;
@@ -88,11 +93,7 @@ public class AiMusicAndGemsTests : SceneTest
     {
         new GameObject("FoodPoint").transform.position = new Vector3(0, 1, 5);
         var prey = new GameObject("Prey");
-        prey.active = false;
-        prey.transform.position = new Vector3(0, 1, 0);
-        Swimmer(prey);
-        var sphere = Child(prey, "SensorySphere").AddComponent<MeshRenderer>();
-        sphere.material = new Material("");
+        MeshRenderer sphere = SwimmerWithSphere(prey, "SensorySphere");
         var hungry = prey.AddComponent<BasicPreyAI>();
         (hungry.newTargetDist, hungry.hungerInc, hungry.hungerLevel) = (2, 0.1f, 70);
         prey.active = true;

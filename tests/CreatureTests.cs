@@ -26,7 +26,7 @@ public class CreatureTests : SceneTest
         shell.velocity = new Vector3(1, 0, 0);
         Input.SetButton("d", true);
         Host.Frame(5);
-        Assert.Equal(10, turtle.transform.eulerAngles.y, 2);
+        Assert.Equal(10, turtle.transform.localEulerAngles.y, 2);
         Assert.Equal(Vector3.zero, shell.velocity);
         Input.SetButton("d", false);
 
@@ -66,7 +66,7 @@ public class CreatureTests : SceneTest
         Input.SetAxis("lookX", 0.1f);
         Input.SetAxis("lookY", -0.1f);
         Host.Frame(5);
-        Assert.Equal(Quaternion.identity.eulerAngles, turtle.transform.eulerAngles);
+        Assert.Equal(Vector3.zero, turtle.transform.localEulerAngles);
         Assert.Equal(Vector3.zero, shell.velocity);
         Assert.Equal(Vector3.zero, eyes.transform.localEulerAngles);
     }

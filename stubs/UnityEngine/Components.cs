@@ -15,14 +15,13 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public bool useGravity { get; set; } = true;
         public bool freezeRotation { get; set; }
-        public float mass { get; set; } = 1;
 
         public void AddForce(Vector3 f) => force += f;
         public void AddRelativeForce(Vector3 f) => force += transform.rotation * f;
 
         internal override void Step(float dt)
         {
-            velocity += force / mass * dt;
+            velocity += force * dt;
             force = Vector3.zero;
             transform.position += velocity * dt;
         }
@@ -30,8 +29,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
-
         public Rigidbody attachedRigidbody
         {
             get
@@ -70,14 +67,11 @@ namespace UnityEngine
         internal Collision(GameObject other) => gameObject = other;
 
         public GameObject gameObject { get; }
-        public Transform transform => gameObject.transform;
-        public Rigidbody rigidbody => gameObject.rigidbody;
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider?.transform;
@@ -98,7 +92,7 @@ namespace UnityEngine
             float best = float.PositiveInfinity;
             foreach (var s in Scene.objects.Where(g => g.live).SelectMany(g => g.components.OfType<SphereCollider>()).ToList())
             {
-                if (!s.enabled || s.destroyed) continue;
+                if (s.destroyed) continue;
                 Vector3 c = s.transform.position, scale = s.transform.lossyScale;
                 float r = s.radius * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
                 float reach = r + radius;
@@ -111,7 +105,7 @@ namespace UnityEngine
                 if (t < 0 || t > distance || t >= best) continue;
                 best = t;
                 Vector3 normal = (origin + d * t - c).normalized;
-                hitInfo = new RaycastHit { point = c + normal * r, normal = normal, distance = t, collider = s };
+                hitInfo = new RaycastHit { point = c + normal * r, distance = t, collider = s };
             }
             return best < float.PositiveInfinity;
         }
@@ -146,19 +140,11 @@ namespace UnityEngine
         public void Stop() => playing = false;
     }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+    public class Texture : Object { }
 
     public sealed class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        public Texture2D(int width, int height) { }
     }
 
     public sealed class Material : Object

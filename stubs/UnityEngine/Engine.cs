@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float time => (float)now;
         public static float fixedTime => (float)fixedNow;
         public static float deltaTime { get; private set; }
-        public static float fixedDeltaTime => 0.02f;
+        internal static float fixedDeltaTime => 0.02f;
         public static float timeScale { get; set; } = 1;
 
         // One frame lasts one fixed step of real time; fixed steps stop while timeScale is 0.
@@ -98,7 +98,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+    public enum ScaleMode { StretchToFill }
 
     public static class GUI
     {

@@ -28,8 +28,6 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static Object Instantiate(Object original) => Scene.Instantiate((GameObject)original, null, null);
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Scene.Instantiate((GameObject)original, position, rotation);
 
@@ -45,8 +43,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool isPrefab;
         bool m_active = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -87,7 +83,7 @@ namespace UnityEngine
         public static GameObject Find(string name) =>
             Scene.objects.FirstOrDefault(g => g.name == name && g.live);
 
-        public Component GetComponent(Type type) =>
+        internal Component GetComponent(Type type) =>
             components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
 
         public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
@@ -111,8 +107,6 @@ namespace UnityEngine
             components.Add(c);
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-
         public void SendMessage(string methodName, object value)
         {
             foreach (var b in components.OfType<MonoBehaviour>().ToList())
@@ -131,7 +125,6 @@ namespace UnityEngine
         public Renderer renderer => m_gameObject.renderer;
         public AudioSource audio => m_gameObject.audio;
 
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
         public T GetComponent<T>() where T : Component => m_gameObject.GetComponent<T>();
         public Component GetComponent(string type) => m_gameObject.GetComponent(type);
 
@@ -195,7 +188,7 @@ namespace UnityEngine
 
         internal Transform root => m_parent == null ? this : m_parent.root;
 
-        public Vector3 lossyScale => m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale);
+        internal Vector3 lossyScale => m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale);
 
         public Vector3 position
         {
@@ -211,7 +204,6 @@ namespace UnityEngine
             set => localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
