@@ -79,7 +79,6 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
             var copy = new GameObject(source.name);
-            copy.isPrefab = false;
             map[source] = copy;
             map[source.transform] = copy.transform;
             Transform from = source.transform, to = copy.transform;
