@@ -63,15 +63,15 @@ namespace UnityEngine
             else Wake(g);
         }
 
-        internal static GameObject Instantiate(GameObject original, Vector3? position, Quaternion? rotation)
+        internal static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             var map = new Dictionary<Object, Object>();
             GameObject root = CloneTree(original, null, map);
             foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
                 CopyFields(pair.Key, pair.Value, map);
             root.name = original.name + "(Clone)";
-            if (position.HasValue) root.transform.position = position.Value;
-            if (rotation.HasValue) root.transform.rotation = rotation.Value;
+            root.transform.position = position;
+            root.transform.rotation = rotation;
             Wake(root);
             return root;
         }
