@@ -31,6 +31,19 @@ public class AiMusicAndGemsTests : SceneTest
         return group;
     }
 
+    // Puts a simple AI's creature within atTargetDist of its target, short of the exact point,
+    // runs a frame and asserts that a new target is picked; returns it.
+    static Vector3 ArriveAndPick(MonoBehaviour ai)
+    {
+        var field = ai.GetType().GetField("currentTarget", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var target = (Vector3)field.GetValue(ai);
+        ai.transform.position = target + new Vector3(0.3f, 0, 0);
+        Host.Frame();
+        var picked = (Vector3)field.GetValue(ai);
+        Assert.True(picked != target);
+        return picked;
+    }
+
     static Collider ColliderOf(GameObject g) => g.GetComponent<SphereCollider>() ?? g.AddComponent<SphereCollider>();
 
     [Fact]
@@ -68,6 +81,21 @@ public class AiMusicAndGemsTests : SceneTest
         Host.Frame(60);
         Assert.Equal(Color.yellow, sphere.material.color);
         Assert.True(predator.transform.position.z < -2);
+
+        var grazer = new GameObject("Grazer");
+        SwimmerWithSphere(grazer, "SensorySphere");
+        var wanderer = grazer.AddComponent<BasicPreyAI>();
+        (wanderer.newTargetDist, wanderer.hungerInc) = (2, 1);
+        grazer.active = true;
+        Host.Frame();
+        float hunger = wanderer.hungerLevel;
+        Assert.True(hunger > 0);
+        Assert.True(ArriveAndPick(wanderer).y > 0);
+        Assert.Equal(hunger, wanderer.hungerLevel);
+        var territory = new GameObject("Territory");
+        (territory.transform.position, territory.transform.localScale) = (new Vector3(14, 3, 0), new Vector3(6, 6, 6));
+        (chaser.senseFood, chaser.territoryObject) = (false, territory);
+        Assert.True(Vector3.Distance(ArriveAndPick(chaser), territory.transform.position) <= 3);
 
         Host.Clear();
         Random.seed = 7;
@@ -169,6 +197,14 @@ public class AiMusicAndGemsTests : SceneTest
         for (int i = 0; i < 500 && myHealth.totalHealth == 100; i++) Host.Frame();
         Assert.Equal(90, myHealth.totalHealth);
         Assert.False(predator.playerOverride || zone.beingFollowed);
+
+        level.goals.creatureGoalsDefensive[0] = level.goals.creatureGoalsDefensive[1] = true;
+        myHealth.defending = true;
+        Host.Frame();
+        zone.gameObject.SendMessage("OnTriggerStay", me.transform.FindChild("Body").GetComponent<SphereCollider>());
+        for (int i = 0; i < 500 && !level.goals.creatureGoalsDefensive[2]; i++) Host.Frame();
+        Assert.True(level.goals.creaturesUnlocked[1]);
+        Assert.Equal("creature unlocked", level.guiSfx.clip.name);
     }
 
     [Fact]

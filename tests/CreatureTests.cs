@@ -375,6 +375,7 @@ public class CreatureTests : SceneTest
         playerPrefab.AddComponent<ChangeCharacter>().Characters = level.creatures;
         Child(playerPrefab, "Placeholder");
         spawn.AddComponent<SpawnPoint>().playerObject = playerPrefab;
+        var caveMouth = new GameObject("Cave Mouth").AddComponent<InCave>();
         GameObject me = level.Play(0);
         var health = me.GetComponent<HealthAndDefense>();
         var spatter = me.GetComponent<GUISpatter>();
@@ -397,6 +398,12 @@ public class CreatureTests : SceneTest
         Assert.Equal(new Vector3(5, 0, 5), respawned.transform.position);
         Assert.Equal("Defensive(Clone)", respawned.transform.GetChild(0).name);
         Assert.Equal(new Vector3(5, 0, 5), respawned.transform.GetChild(0).position);
+        var flags = respawned.GetComponent<EnvironmentFlags>();
+        Collider body = BodyOf(respawned.transform.GetChild(0).gameObject);
+        caveMouth.gameObject.SendMessage("OnTriggerEnter", body);
+        Assert.Equal(1, flags.inDark);
+        caveMouth.gameObject.SendMessage("OnTriggerExit", body);
+        Assert.Equal(0, flags.inDark);
     }
 
     [Fact]

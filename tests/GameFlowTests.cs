@@ -116,6 +116,11 @@ public class GameFlowTests : SceneTest
         Host.Frame(2);
         Press("pause");
         GameObject first = level.Creature;
+        (first.GetComponent<RigidbodyMover>().acc, first.GetComponent<RigidbodyMover>().turnSlowDown) = (20, 0.1f);
+        Input.SetButton("d", true);
+        Host.Frame(5);
+        Input.SetButton("d", false);
+        Assert.Equal(10, first.transform.rotation.eulerAngles.y, 3);
         first.transform.position = new Vector3(3, 1, 2);
         Press("switchForward");
         Assert.Same(first, level.Creature);

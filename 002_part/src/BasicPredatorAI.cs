@@ -36,12 +36,9 @@ public class BasicPredatorAI : MonoBehaviour
 		}
 		else {
 			transform.FindChild("Sphere").renderer.material.color = Color.red;
-			// A new territory point is chosen only when the position equals currentTarget exactly.
-			if(transform.position == currentTarget)
+			// A new territory point is chosen once SwimToTarget reports arrival within atTargetDist.
+			if(movementFunc.SwimToTarget(currentTarget))
 				currentTarget = choosePointInTerritory();
-			else{
-				movementFunc.SwimToTarget(currentTarget);
-			}
 		}
 	}
 	

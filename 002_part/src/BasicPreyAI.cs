@@ -42,7 +42,7 @@ public class BasicPreyAI : MonoBehaviour{
 		}
 		else {
 			transform.FindChild("SensorySphere").renderer.material.color = Color.green;
-			if(transform.position == currentTarget) {
+			if(movementFunc.SwimToTarget(currentTarget)) {
 				currentTarget = transform.position + (Random.insideUnitSphere * newTargetDist);
 				// Resample until the wander target has y above 0.
 				while(currentTarget.y <= 0) {
@@ -52,7 +52,6 @@ public class BasicPreyAI : MonoBehaviour{
 			else{
 				// Hunger rises only while wandering. The cap is checked before adding, so 99 can
 				// end up at 99 + hungerInc.
-				movementFunc.SwimToTarget(currentTarget);
 				//hunger increases randomly
 				if(hungerLevel < 100) {hungerLevel += Random.Range(0, hungerInc);}
 			}

@@ -7,13 +7,14 @@ public class InCave : MonoBehaviour {
 	
 	
 	public void Start(){
-		// "Player" is looked up once, so it must exist when Start runs.
+		// "Player" is looked up again in each trigger, since a respawn replaces it.
 		player = GameObject.Find("Player");
 	}
 	
 	
 	
 	public void OnTriggerEnter (Collider other) {
+		player = GameObject.Find("Player");
 		Transform otherTransform = other.gameObject.transform;
 		// IsChildOf also matches the player itself, so any collider in its hierarchy counts.
 		if ( otherTransform.IsChildOf(player.transform) ) {
@@ -23,6 +24,7 @@ public class InCave : MonoBehaviour {
 	}
 	
 	public void OnTriggerExit (Collider other) {
+		player = GameObject.Find("Player");
 		Transform otherTransform = other.gameObject.transform;
 		if ( otherTransform.IsChildOf(player.transform) ) {
 			player.GetComponent<EnvironmentFlags>().inDark = 0;

@@ -58,7 +58,7 @@ public class WanderingPredator : MonoBehaviour {
 					hunger = 0;															// satiate our hunger per usual
 					
 					if (control.GetComponent<GoalFlags>().creatureGoalsDefensive[2] == false) {
-						control.GetComponent<GoalFlags>().creatureGoalsDefensive[2] = true;
+						control.GetComponent<GoalFlags>().CompleteGoal(0,2);
 					}
 				}
 				
@@ -113,7 +113,7 @@ public class WanderingPredator : MonoBehaviour {
 								hunger = 0;															// satiate our hunger per usual
 								if (preyStr == "Player") {											// if it was the player,
 									if (control.GetComponent<GoalFlags>().creatureGoalsDefensive[2] == false) {	// and this is the first time they've been successful against a predator
-										control.GetComponent<GoalFlags>().creatureGoalsDefensive[2] = true;			// and complete the goal 
+										control.GetComponent<GoalFlags>().CompleteGoal(0,2);			// and complete the goal 
 									}
 								}
 							}

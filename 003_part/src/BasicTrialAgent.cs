@@ -26,7 +26,8 @@ public class BasicTrialAgent : MonoBehaviour, IAgent
 		tree.Tick(this, tree, null);
 	}
 
-	// The tree reads this decorator inverted: Failure lets the first action run, Success skips it.
+	// The tree reads this decorator inverted: Failure lets the first action run; Success fails the
+	// whole sequence, so the object neither changes colour nor moves.
 	public BehaveResult TickFirstActionConditionDecorator(Tree sender)
 	{
 		return firstActionAllowed ? BehaveResult.Failure : BehaveResult.Success;

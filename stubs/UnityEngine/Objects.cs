@@ -166,7 +166,9 @@ namespace UnityEngine
         internal Transform() { }
 
         public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        Quaternion m_localRotation = Quaternion.identity;
+        // Unity normalises a rotation when it is set: a zero quaternion becomes the identity.
+        public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value.Normalized(); }
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent

@@ -154,7 +154,7 @@ namespace UnityEngine
 
         internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-        Quaternion Normalized()
+        internal Quaternion Normalized()
         {
             float m = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
             return m > 0 ? new Quaternion(x / m, y / m, z / m, w / m) : identity;
