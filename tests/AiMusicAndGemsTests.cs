@@ -370,9 +370,16 @@ public class AiMusicAndGemsTests : SceneTest
         Assert.Same(fish, triggers.king);
         Assert.Equal("scary", musicZone.trackToPlay.name);
 
+        // The territorial dies with the player inside: another part of the player is no second
+        // entry, and the player is king.
+        zone.SendMessage("OnTriggerEnter", myBody);
         fish.GetComponent<HealthAndDefense>().dealDamage(100);
         Host.Frame();
         Assert.True(fish == null);
+        Host.Frame();
+        zone.SendMessage("OnTriggerEnter", Child(me, "Tail").AddComponent<SphereCollider>());
+        Assert.Same(me, triggers.king);
+        Assert.Equal("happy", musicZone.trackToPlay.name);
         GameObject respawned = GameObject.Find("Territorial");
         Assert.Equal(new Vector3(20, 0, 0), respawned.transform.position);
         Assert.Same(territory, respawned.GetComponent<WanderAI>().nodeGroup);
@@ -413,12 +420,26 @@ public class AiMusicAndGemsTests : SceneTest
         Assert.Equal("zone", level.player.GetComponent<EnvironmentFlags>().inMusicZone.name);
         Host.Frame(30);
         Assert.Equal("zone", music.clip.name);
+        // A zone for another creature leaves this zone's music alone.
+        var caveZone = new GameObject("Cave Music Zone").AddComponent<MusicZone>();
+        (caveZone.charToActivate, caveZone.trackToPlay) = ("CaveDweller(Clone)", Clip("cave", 100));
+        Host.Frame();
+        caveZone.gameObject.SendMessage("OnTriggerStay", body);
+        Host.Frame(30);
+        Assert.Equal("zone", level.player.GetComponent<EnvironmentFlags>().inMusicZone.name);
+        Assert.True(music.isPlaying && music.volume == 1);
         me.GetComponent<HealthAndDefense>().numPredators = 1;
         Host.Frame(60);
         Assert.Equal("chase", music.clip.name);
         me.GetComponent<HealthAndDefense>().numPredators = 0;
         Host.Frame(60);
         Assert.Equal("zone", music.clip.name);
+        // Back in the zone while its music fades out: it fades in again and stays.
+        zone.gameObject.SendMessage("OnTriggerExit", body);
+        Host.Frame(2);
+        zone.gameObject.SendMessage("OnTriggerEnter", body);
+        Host.Frame(30);
+        Assert.True(music.isPlaying && music.volume == 1);
         zone.gameObject.SendMessage("OnTriggerExit", body);
         Host.Frame(30);
         Assert.False(music.isPlaying);

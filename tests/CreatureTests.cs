@@ -82,6 +82,20 @@ public class CreatureTests : SceneTest
         Host.Frame(5);
         Assert.Equal(15, eyes.transform.localEulerAngles.y, 2);
         Assert.Equal(360 - 25, eyes.transform.localEulerAngles.x, 2);
+
+        // The mouse gives a movement per frame: it turns the eyes once, whether the frame holds
+        // two physics steps or none.
+        Input.SetAxis("lookX", 0);
+        Input.SetAxis("Mouse X", 1);
+        Host.Frame(1, 0.04f);
+        Input.SetAxis("Mouse X", 0);
+        Host.Frame(2);
+        Assert.Equal(18, eyes.transform.localEulerAngles.y, 2);
+        Input.SetAxis("Mouse X", 1);
+        Host.Frame(1, 0.01f);
+        Input.SetAxis("Mouse X", 0);
+        Host.Frame(2);
+        Assert.Equal(21, eyes.transform.localEulerAngles.y, 2);
     }
 
     [Fact]
@@ -130,10 +144,19 @@ public class CreatureTests : SceneTest
         Host.Frame(5);
         Assert.Equal(new Vector3(10, 0, 0), shaken.transform.position);
 
+        Camera[] ThreeEyes() => Enumerable.Range(0, 3).Select(i => new GameObject("Eyes " + i).AddComponent<Camera>()).ToArray();
         var switcher = new GameObject("Switcher").AddComponent<ChangeEyesWithButton>();
-        switcher.EyesArray = Enumerable.Range(0, 4).Select(i => new GameObject("Eyes " + i).AddComponent<Camera>()).ToArray();
-        Press("Eyes2");
-        Assert.Equal(new[] { false, false, true, false }, switcher.EyesArray.Select(c => c.enabled));
+        switcher.EyesArray = ThreeEyes();
+        var swimmer = new GameObject("Swimmer");
+        swimmer.AddComponent<Rigidbody>();
+        var eyeSwitcher = swimmer.AddComponent<EyeCameraSwitcher>();
+        eyeSwitcher.EyesArray = ThreeEyes();
+        Press("Eyes1");
+        Assert.Equal(new[] { true, false, false }, switcher.EyesArray.Select(c => c.enabled));
+        Assert.Equal(new[] { true, false, false }, eyeSwitcher.EyesArray.Select(c => c.enabled));
+        Press("Eyes3");
+        Assert.Equal(new[] { false, false, true }, switcher.EyesArray.Select(c => c.enabled));
+        Assert.Equal(new[] { false, false, true }, eyeSwitcher.EyesArray.Select(c => c.enabled));
 
         var body = new GameObject("Body");
         body.AddComponent<CharacterController>();
@@ -255,8 +278,8 @@ public class CreatureTests : SceneTest
         fish.AddComponent<Rigidbody>();
 
         me.SendMessage("OnCollisionStay", Host.Contact(ground));
-        Press("bite");
-        Host.Frame();
+        Press("bite", 0.01f);   // a frame with no physics step
+        Host.Frame(1, 0.01f);
         Assert.False(me.GetComponent<MoveForward>().enabled);
         Assert.True(me.transform.position.z > start.z);
         me.SendMessage("OnCollisionStay", Host.Contact(fish));
@@ -278,9 +301,11 @@ public class CreatureTests : SceneTest
 
         me.SendMessage("OnCollisionExit", Host.Contact(ground));
         Press("jump");
+        Host.Frame();
         Assert.Equal(Vector3.zero, me.rigidbody.velocity);
         me.SendMessage("OnCollisionStay", Host.Contact(ground));
-        Press("jump");
+        Press("jump", 0.01f);
+        Host.Frame(1, 0.01f);
         Assert.Equal(2, me.rigidbody.velocity.y, 3);
     }
 
@@ -291,19 +316,37 @@ public class CreatureTests : SceneTest
         var (_, lunge) = CaveDweller(level);
         lunge.lungeTimeCutoff = 0.1f;
         GameObject me = level.Play(2);
+        Vector3 start = me.transform.position;
         me.SendMessage("OnCollisionStay", Host.Contact(new GameObject("Rock")));
         Press("bite");
-        Host.Frame(6);
+        Host.Frame(7);
         Assert.Equal(Vector3.zero, me.rigidbody.velocity);
         Assert.True(me.GetComponent<MoveForward>().enabled);
         Assert.Equal("miss", me.GetComponent<AudioSource>().clip.name);
+
+        // Idle, neither the point an aborted lunge aimed at nor the rock of another, touched as it
+        // was aborted and after, starts a retract.
+        me.transform.position = start + new Vector3(0, 0, 3);
+        Host.Frame();
+        Assert.Equal(Vector3.zero, me.rigidbody.velocity);
+        var rock = new GameObject("Rock");
+        rock.transform.position = me.transform.position + new Vector3(0, 0, 2);
+        rock.AddComponent<SphereCollider>();
+        Press("bite");
+        Host.Frame(6);
+        me.SendMessage("OnCollisionStay", Host.Contact(rock));   // in the step before the lunge times out
+        Host.Frame();
+        me.SendMessage("OnCollisionStay", Host.Contact(rock));
+        Host.Frame();
+        Assert.Equal(Vector3.zero, me.rigidbody.velocity);
+        Object.Destroy(rock);
 
         var terrain = new GameObject("Terrain");
         terrain.transform.position = me.transform.position + new Vector3(0, 0, 2);
         terrain.AddComponent<SphereCollider>();
         Press("bite");
-        Assert.Contains("We're not going to lunge at the ground, stupid.", Host.Logs);
         Host.Frame();
+        Assert.Contains("We're not going to lunge at the ground, stupid.", Host.Logs);
         Assert.Equal(Vector3.zero, me.rigidbody.velocity);
     }
 
@@ -458,6 +501,8 @@ public class CreatureTests : SceneTest
         Assert.Equal(75, patherHealth.totalHealth);
         Assert.Equal(90, myHealth.totalHealth);
         Input.SetButton("bite", false);
+        me.SendMessage("OnCollisionExit", Host.Contact(pather));
+        Assert.Equal(0, patherHealth.numPredators);
 
         fin.SendMessage("OnTriggerEnter", new GameObject("Rival Fin").AddComponent<SphereCollider>());
         Assert.Equal(2, finDamage.currHP);

@@ -164,6 +164,8 @@ public class GameFlowTests : SceneTest
         Host.Frame();
         model.sharedMaterials = new[] { plain };
         particles.enabled = false;
+        var boulder = Child(level.rocks, "Boulder").AddComponent<MeshRenderer>();
+        boulder.sharedMaterials = new[] { new Material(""), new Material("") };
 
         level.scent.changeEnvironment("Defensive");
         Assert.Equal(new[] { "ground scent 0", "ground scent 1" }, level.terrain.splatPrototypes.Select(s => s.texture.name));
@@ -171,6 +173,8 @@ public class GameFlowTests : SceneTest
         Assert.Equal("sky scent", RenderSettings.skybox.name);
         Assert.All(level.rocks.transform.Cast<Transform>(), r => Assert.Equal("rock scent 0", r.GetComponent<MeshRenderer>().material.mainTexture.name));
         Assert.True(level.scentObjects.transform.GetChild(0).gameObject.active);
+        Assert.Contains("Warning: trying to set textures on an environment object with unequal number of textures. Proceeding anyway.", Host.Logs);
+        Assert.Null(boulder.materials[1].mainTexture);
         Assert.Equal(new[] { green }, model.sharedMaterials);
         Assert.True(particles.enabled);
         Assert.Contains("Error: Trying to change texture on a nonexistant group", Host.Logs);

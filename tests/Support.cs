@@ -22,11 +22,11 @@ public abstract class SceneTest
     protected static AudioClip Clip(string name, float seconds = 1) =>
         AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false, false);
 
-    // Holds a button for one frame, then lets it go.
-    protected static void Press(string button)
+    // Holds a button for one frame, of the given length, then lets it go.
+    protected static void Press(string button, float seconds = 0.02f)
     {
         Input.SetButton(button, true);
-        Host.Frame();
+        Host.Frame(1, seconds);
         Input.SetButton(button, false);
     }
 

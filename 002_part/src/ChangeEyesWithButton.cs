@@ -13,23 +13,22 @@ public class ChangeEyesWithButton : MonoBehaviour {
 		if(Input.GetButtonDown("Eyes1"))
 		{
 			Debug.Log("Eyes1 pressed");
-			changeToEyes(1);
+			changeToEyes(0);
 		}
 		if(Input.GetButtonDown("Eyes2"))
 		{
 			Debug.Log("Eyes2 pressed");
-			changeToEyes(2);
+			changeToEyes(1);
 		}
 		if(Input.GetButtonDown("Eyes3"))
 		{
 			Debug.Log("Eyes3 pressed");
-			changeToEyes(3);
+			changeToEyes(2);
 		}
 	}
 	
 	/// <summary>
-	/// Enables only the camera at index newEyes and disables all others. The buttons pass 1–3, so
-	/// index 0 is never chosen here.
+	/// Enables only the camera at index newEyes and disables all others. The buttons pass 0–2.
 	/// </summary>
 	public void changeToEyes(int newEyes){
 		for( int i = 0; i < EyesArray.Length; i++){

@@ -19,17 +19,17 @@ public virtual void Update()
     if (Input.GetButtonDown("Eyes1"))
     {
         Debug.Log("Eyes1 pressed");
-        changeToEyes(1);
+        changeToEyes(0);
     }
     if (Input.GetButtonDown("Eyes2"))
     {
         Debug.Log("Eyes2 pressed");
-        changeToEyes(2);
+        changeToEyes(1);
     }
     if (Input.GetButtonDown("Eyes3"))
     {
         Debug.Log("Eyes3 pressed");
-        changeToEyes(3);
+        changeToEyes(2);
     }
 }
 
@@ -37,8 +37,6 @@ public virtual void changeToEyes(int newEyes)
 {
     for (int eye = 0; eye < EyesArray.Length; eye++)
     {
-        // Indexes are zero-based, so the buttons reach elements 1 to 3 and element 0 only ever
-        // gets disabled; an index past the end disables every camera.
         if (eye == newEyes)
         {
             EyesArray[eye].enabled = true;

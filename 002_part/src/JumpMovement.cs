@@ -16,6 +16,7 @@ public class JumpMovement : MonoBehaviour {
 	private DepthOfField34 depthOfField;
 	
 	private bool grounded;
+	private bool jumpPressed;			// seen in Update, taken by the next physics step
 	
 	
 	
@@ -29,6 +30,10 @@ public class JumpMovement : MonoBehaviour {
 		eyes.transform.parent = null;
 	}
 						
+	public void Update() {
+		if (Input.GetButtonDown("jump")) jumpPressed = true;
+	}
+	
 	// cast a ray and run it to see if we're pointing at anyone
 	
 	public void FixedUpdate() {
@@ -44,7 +49,7 @@ public class JumpMovement : MonoBehaviour {
 		this.transform.forward = forward;
 		
 		// movement:  user presses button -> jump
-			if (grounded && Input.GetButtonDown ("jump")) {
+			if (grounded && jumpPressed) {
 				// Zeroing velocity first makes every jump the same height whatever the current
 				// motion.
 				rigidbody.velocity = Vector3.zero;
@@ -52,6 +57,7 @@ public class JumpMovement : MonoBehaviour {
 				Vector3 forwardVel = transform.forward;
 				rigidbody.AddForce(forwardVel * jumpForward);
 			}
+			jumpPressed = false;
 			
 		
 		// check to see if we're pointing at a fish	

@@ -28,6 +28,7 @@ public class Lunge : UnityEngine.MonoBehaviour
     bool targetingPrey;
     bool hitTarget;
     bool grounded;
+    bool bitePressed;
     GoalFlags goals;
     float startTime;
     UnityEngine.AudioSource aud;
@@ -49,8 +50,18 @@ public class Lunge : UnityEngine.MonoBehaviour
         // Overrides the inspector value. Scale x 2 gives 2.5.
         wiggleDistance = this.transform.localScale.x + 0.5f;
     }
+    // A press is seen in the frame's Update; the next physics step takes it.
+    public void Update()
+    {
+        if (UnityEngine.Input.GetButtonDown("bite"))
+        {
+            bitePressed = true;
+        }
+    }
     public void FixedUpdate()
     {
+        bool bite = bitePressed;
+        bitePressed = false;
         // Aborts on drifting too far or running too long. The range limit is biteD +
         // wiggleDistance, from targetLoc while lunging or from startLoc while retracting; biteD 3
         // and wiggle 2.5 give 5.5. The time limit is measured from startTime. && binds tighter
@@ -65,6 +76,7 @@ public class Lunge : UnityEngine.MonoBehaviour
                 aud.Play();
             }
             lunging = false;
+            hitTarget = false;
             targetingPrey = false;
             retracting = false;
             this.rigidbody.velocity = UnityEngine.Vector3.zero;
@@ -78,7 +90,7 @@ public class Lunge : UnityEngine.MonoBehaviour
         else
         {
             // A lunge starts only when idle and touching something.
-            if (!lunging && !retracting && grounded && UnityEngine.Input.GetButtonDown("bite"))
+            if (!lunging && !retracting && grounded && bite)
             {
                 startLoc = this.transform.position;
                 startTime = UnityEngine.Time.fixedTime;
@@ -129,7 +141,7 @@ public class Lunge : UnityEngine.MonoBehaviour
             }
             else
             {
-                // hitTarget is set by OnCollisionStay on touching lungeT.
+                // hitTarget is set by OnCollisionStay on touching lungeT during a lunge.
                 if (hitTarget)
                 {
                     if (targetingPrey)
@@ -170,7 +182,7 @@ public class Lunge : UnityEngine.MonoBehaviour
                 else
                 {
                     // An empty-space lunge ends within targetReached of the aimed point.
-                    if (lungeT == null && !(UnityEngine.Vector3.Distance(targetLoc, this.transform.position) > targetReached))
+                    if (lunging && lungeT == null && !(UnityEngine.Vector3.Distance(targetLoc, this.transform.position) > targetReached))
                     {
                         this.rigidbody.velocity = UnityEngine.Vector3.zero;
                         this.rigidbody.angularVelocity = UnityEngine.Vector3.zero;
@@ -207,11 +219,11 @@ public class Lunge : UnityEngine.MonoBehaviour
         }
     }
     /// <summary>
-    /// Any contact other than the lunge target counts as ground.
+    /// Any contact other than the lunge target during a lunge counts as ground.
     /// </summary>
     public void OnCollisionStay(UnityEngine.Collision c)
     {
-        if (c.gameObject == lungeT)
+        if (lunging && c.gameObject == lungeT)
         {
             hitTarget = true;
         }

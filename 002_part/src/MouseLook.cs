@@ -14,34 +14,44 @@ public class MouseLook : UnityEngine.MonoBehaviour
     public float maximumY;
     float camLookY;
     float camLookX;
+    // The mouse moves by so much each frame: Update sums it and the next physics step uses it once.
+    float mouseX;
+    float mouseY;
+    public void Update()
+    {
+        mouseX += UnityEngine.Input.GetAxis("Mouse X");
+        mouseY += UnityEngine.Input.GetAxis("Mouse Y");
+    }
     public void FixedUpdate()
     {
         float axisX = UnityEngine.Input.GetAxis("lookX");
         float axisY = UnityEngine.Input.GetAxis("lookY");
         // Mouse motion overrides the stick only when it is nonzero, so the stick keeps working
         // while the mouse rests.
-        if (UnityEngine.Input.GetAxis("Mouse X") > 0)
+        if (mouseX > 0)
         {
-            axisX = UnityEngine.Input.GetAxis("Mouse X");
+            axisX = mouseX;
         }
         else
         {
-            if (UnityEngine.Input.GetAxis("Mouse X") < 0)
+            if (mouseX < 0)
             {
-                axisX = UnityEngine.Input.GetAxis("Mouse X");
+                axisX = mouseX;
             }
         }
-        if (UnityEngine.Input.GetAxis("Mouse Y") > 0)
+        if (mouseY > 0)
         {
-            axisY = UnityEngine.Input.GetAxis("Mouse Y");
+            axisY = mouseY;
         }
         else
         {
-            if (UnityEngine.Input.GetAxis("Mouse Y") < 0)
+            if (mouseY < 0)
             {
-                axisY = UnityEngine.Input.GetAxis("Mouse Y");
+                axisY = mouseY;
             }
         }
+        mouseX = 0;
+        mouseY = 0;
         // Dead zone: smaller values become zero. A minSensitivity of 0 lets everything through.
         if (!(UnityEngine.Mathf.Abs(axisX) >= minSensitivity))
         {

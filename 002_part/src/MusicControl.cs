@@ -78,6 +78,8 @@ public class MusicControl : MonoBehaviour
 		{ //Otherwise, just play it
 			realFadeAmt = fadeAmt;
 			doneFadingUp = false;
+			doneFadingDown = true;	// a fade-out under way, and the clip it queued, give way
+			clipWaiting = false;
 			music.clip = clip;
 			music.volume = 0;
 			music.Play();

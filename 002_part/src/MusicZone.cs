@@ -72,14 +72,15 @@ public class MusicZone : MonoBehaviour
 	
 	/// <summary>
 	/// Fires every physics step while the player is inside; once the player's current form stops
-	/// matching charToActivate, the flag is cleared and the music stops, even without leaving the
-	/// trigger.
+	/// matching charToActivate while this zone's track is the player's, the flag is cleared and the
+	/// music stops, even without leaving the trigger.
 	/// </summary>
 	public void OnTriggerStay(Collider c){
 		
 		//if we've been transformed out of our favorite character, stop playing music. If we are still our favorite, keep playing it.
 		if (c.name == "Body" && c.transform.IsChildOf(GameObject.Find("Player").transform) 
-			&& c.transform.parent.gameObject.name != charToActivate){
+			&& c.transform.parent.gameObject.name != charToActivate
+			&& ((EnvironmentFlags)c.transform.parent.parent.GetComponent("EnvironmentFlags")).inMusicZone == trackToPlay){
 				
 			((EnvironmentFlags)c.transform.parent.parent.GetComponent("EnvironmentFlags")).inMusicZone = null;
 			music.StopTrack();

@@ -46,11 +46,13 @@ public class TerrPreyCollide : MonoBehaviour
 		if (prey.name == "Pather" || prey.name == "PatherS")
 		{
 			colliding = true;
-			target = prey;
 			Component healthAndDef = prey.GetComponent("HealthAndDefense");
-			// Incremented on every OnCollisionStay frame, not once per contact; OnCollisionExit
-			// subtracts only 1.
-			RuntimeServices.SetProperty(healthAndDef, "numPredators", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(healthAndDef, "numPredators"), 1));
+			// Counted once per contact: OnCollisionExit subtracts 1 and forgets the target.
+			if (!RuntimeServices.EqualityOperator(target, prey))
+			{
+				RuntimeServices.SetProperty(healthAndDef, "numPredators", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(healthAndDef, "numPredators"), 1));
+			}
+			target = prey;
 			
 			// A defending prey damages the player every frame of contact, and biting has no effect
 			// then.
@@ -89,6 +91,7 @@ public class TerrPreyCollide : MonoBehaviour
 		{
 			Component y = prey.GetComponent("HealthAndDefense");
 			RuntimeServices.SetProperty(y, "numPredators", RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(y, "numPredators"), 1));
+			target = null;
 		}
 	}
 

@@ -54,20 +54,23 @@ public class TerritoryTriggers : MonoBehaviour {
 	
 	public void Update () {
 		var removeNode = -1;
+		var playerStays = false;
 		for(var j = 0; j < CharsInTerr.length; j++){
 			// Destroyed GameObjects compare equal to null in Unity, so a territorial that was
 			// removed leaves a stale entry behind.
 			if((CharsInTerr[j] as GameObject) == null){ //not sure how this gets triggered, but it does and leaves a null element
 				//assume the territorial was destroyed or reset at T=0
 				removeNode = j;
+			}else if((CharsInTerr[j] as GameObject).name == "Ribbonfish(Clone)"){
+				playerStays = true;
 			}
 		}
 		
 		// Only the last stale entry is removed each frame, so several are cleared over successive
-		// frames. Any removal also resets the player flags, even when the player is still present.
+		// frames. A removal resets the player flags unless the player is still present.
 		if(removeNode >= 0){
 			CharsInTerr.RemoveAt(removeNode);
-			playerInTerritory = false;
+			playerInTerritory = playerStays;
 			playerIsKing = false;
 		}
 	}

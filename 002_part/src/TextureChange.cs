@@ -61,16 +61,13 @@ public class TextureChange : MonoBehaviour
 				// Looks up the MeshRenderer by name for each direct child of group; a child
 				// without one makes this lookup fail. Grandchildren are never visited.
 				object obj2 = UnityRuntimeServices.GetProperty(gameObject.GetComponent("MeshRenderer"), "materials");
-				// A count mismatch is only logged; the loop below still runs over every material
-				// of the child.
+				// A count mismatch is only logged; the loop below textures as many materials as
+				// there are textures, and leaves any others as they are.
 				if (!RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(obj2, "Length"), ((Array) to).Length))
 				{
 					Debug.Log("Warning: trying to set textures on an environment object with unequal number of textures. Proceeding anyway.");
 				}
-				// Runs to the renderer's material count, not the length of to, so an object with
-				// more materials than to has entries throws an index error partway through, after
-				// earlier children have already changed.
-				for (int i = 0; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, UnityRuntimeServices.GetProperty(obj2, "length"))); i++)
+				for (int i = 0; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, UnityRuntimeServices.GetProperty(obj2, "length"))) && i < ((Array) to).Length; i++)
 				{
 					RuntimeServices.SetProperty(RuntimeServices.GetSlice(obj2, string.Empty, new object[] { i }), "mainTexture", to[i]);
 				}

@@ -49,7 +49,7 @@ public class WanderAI : MonoBehaviour {
 				rigidbody.velocity = Vector3.zero;				// and stop our movement
 			}
 			else {												// otherwise
-				// The idle clock runs from arrivedTime, which is set only on the first frame of
+				// The idle clock runs from arrivedTime, which is set on the first frame of
 				// arriving.
 				var timeSpentIdle = idleTime;
 				if ((Time.fixedTime - arrivedTime) < timeSpentIdle) {			// if we're wandering internally
@@ -60,6 +60,7 @@ public class WanderAI : MonoBehaviour {
 				}
 				else {															// if we've been here for a while
 					currentTarget = pickNode();										// pick locally
+					arrivedTime = Time.fixedTime;									// and give it a full attemptTime
 					
 					if (meshR != null) { 
 						meshR.materials[0].color = Color.green;

@@ -102,6 +102,7 @@ public class WanderingPredator : MonoBehaviour {
 							}
 							else {																	 		// this is an error!
 								Debug.Log("Error: Unknown Prey " + prey);
+								return;
 							}
 							
 							// check to see if they're defending

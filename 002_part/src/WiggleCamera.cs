@@ -15,9 +15,9 @@ public class WiggleCamera : UnityEngine.MonoBehaviour
         float a = 0.3f;
         float b = 1.4f;
         float c = 2.3f;
-        float speed = 0.3f;
-        // Shared speed with different phases per axis. Period is 2 / 0.3 ≈ 6.7 s; each axis moves
-        // up to ±wiggleDistance.
+        float speed = wiggleSpeed;
+        // Shared speed with different phases per axis. Period is 2 / wiggleSpeed s; each axis
+        // moves up to ±wiggleDistance.
         x = UnityEngine.Mathf.Sin (a + UnityEngine.Time.fixedTime * speed * UnityEngine.Mathf.PI);
         y = UnityEngine.Mathf.Sin (b + UnityEngine.Time.fixedTime * speed * UnityEngine.Mathf.PI);
         z = UnityEngine.Mathf.Sin (c + UnityEngine.Time.fixedTime * speed * UnityEngine.Mathf.PI);

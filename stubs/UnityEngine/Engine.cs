@@ -18,11 +18,12 @@ namespace UnityEngine
         internal static float fixedDeltaTime => 0.02f;
         public static float timeScale { get; set; } = 1;
 
-        // One frame lasts one fixed step of real time; fixed steps stop while timeScale is 0.
-        internal static int Advance()
+        // A frame lasts the seconds the host gives it, one fixed step unless it says otherwise;
+        // as many fixed steps run as fit in the time so far, none while timeScale is 0.
+        internal static int Advance(float seconds)
         {
-            unscaled += fixedDeltaTime;
-            deltaTime = fixedDeltaTime * timeScale;
+            unscaled += seconds;
+            deltaTime = seconds * timeScale;
             now += deltaTime;
             int steps = 0;
             for (double f = fixedNow; f + fixedDeltaTime <= now + 1e-9; f += fixedDeltaTime) steps++;
@@ -147,9 +148,11 @@ namespace UnityEngine
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<(Texture texture, Rect rect)> Draws = new List<(Texture, Rect)>();
 
-        public static void Frame(int count = 1)
+        // Runs count frames of the given length: a frame shorter than the fixed step may run no
+        // FixedUpdate, a longer one several.
+        public static void Frame(int count = 1, float seconds = 0.02f)
         {
-            for (int i = 0; i < count; i++) Scene.Frame();
+            for (int i = 0; i < count; i++) Scene.Frame(seconds);
         }
 
         // Empties the scene and puts time, input, random numbers, the log and the settings back as at launch.

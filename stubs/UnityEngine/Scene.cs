@@ -146,7 +146,7 @@ namespace UnityEngine
                 if (b.started && !b.destroyed && b.enabled) Call(b, message);
         }
 
-        internal static void Frame()
+        internal static void Frame(float seconds)
         {
             DestroyPending();   // what the host destroyed between frames
             frame++;
@@ -155,7 +155,7 @@ namespace UnityEngine
                 b.started = true;
                 Call(b, "Start");
             }
-            int steps = Time.Advance();
+            int steps = Time.Advance(seconds);
             for (int i = 0; i < steps; i++)
             {
                 Time.FixedStep();
